@@ -1,0 +1,4 @@
+/// <summary>
+/// Values follow declaration order, starting at Starting as 0.
+/// </summary>
+enum AT_PuzzleState { Starting, Playing, Finished}
