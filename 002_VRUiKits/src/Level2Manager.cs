@@ -25,6 +25,7 @@ public class Level2Manager : AreaManager
             {
                 if (unlockAchieve)
                 {
+                    SteamAchievements.UnlockAchievement(achieveToUnlock);
                 }
 
                 SteamVR_LoadLevel.Begin("Level 3 - Arrow Time");

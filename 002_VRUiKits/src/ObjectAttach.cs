@@ -30,6 +30,8 @@ public class ObjectAttach : MonoBehaviour
 
             if (haptics == true)
             {
+                vibrationAction.Execute(0, 0.1f, 100, 1, left);
+                vibrationAction.Execute(0, 0.1f, 100, 1, right);
             }
             attachedObj = collision.gameObject;
         }

@@ -32,8 +32,16 @@ public class SteamAchievements : MonoBehaviour
         if (instance == null)
         { Debug.Log("No instance set up"); return; }
 
-        // Any WilsonN unlock first checks all five; WilsonAll is unlocked only if all five are
-        // already unlocked.
+        string achieveID = GetAchievementID(achieve);
+        if (!CheckIfUnlocked(achieveID))
+        {
+            // StoreStats sends the change to Steam; SetAchievement on its own only changes the
+            // local state.
+            SteamUserStats.SetAchievement(achieveID);
+            SteamUserStats.StoreStats();
+        }
+
+        // Any WilsonN unlock then checks all five; WilsonAll follows once all five are unlocked.
         switch (achieve)
         {
             case Achievements.Wilson1:
@@ -47,19 +55,6 @@ public class SteamAchievements : MonoBehaviour
                     UnlockAchievement(Achievements.WilsonAll);
                 }
                 break;
-        }
-
-
-
-        // The requested achievement is set after the combined check, so the fifth one unlocked
-        // does not also trigger WilsonAll in that same call.
-        string achieveID = GetAchievementID(achieve);
-        if (!CheckIfUnlocked(achieveID))
-        {
-            // StoreStats sends the change to Steam; SetAchievement on its own only changes the
-            // local state.
-            SteamUserStats.SetAchievement(achieveID);
-            SteamUserStats.StoreStats();
         }
     }
 
@@ -89,8 +84,7 @@ public class SteamAchievements : MonoBehaviour
 
     public static void LockAllAchievements()
     {
-        // Covers only the enum values 0 to 3 in declaration order.
-        for (int i = 0; i < 4; i++)
+        for (int i = 0; i < System.Enum.GetValues(typeof(Achievements)).Length; i++)
         {
             LockAchievement((Achievements)i);
         }

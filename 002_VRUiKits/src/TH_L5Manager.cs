@@ -5,9 +5,16 @@ public class TH_L5Manager : PuzzleManager
     [SerializeField]
     TH_L5Totem[] totems;
 
+    private void LateUpdate()
+    {
+        if (!puzzleCompleted)
+        {
+            CheckPuzzleCompletion();
+        }
+    }
+
     /// <summary>
-    /// Plays the win sound only when every totem faces its required angle; the check runs each time
-    /// it is called.
+    /// Completes and plays the win sound once, when every totem faces its required angle.
     /// </summary>
     protected override void CheckPuzzleCompletion()
     {
@@ -16,6 +23,8 @@ public class TH_L5Manager : PuzzleManager
             if (!totems[i].facingDesiredRot)
             { return; }
         }
+
+        puzzleCompleted = true;
 
         if (AudioManager.instance)
         {

@@ -112,7 +112,7 @@ public class VR_Player : MonoBehaviour
                     }
                     if (rotDirection != 0)
                     {
-                        Rotate(rotDirection, rotationAmount);
+                        Rotate(rotDirection, (int)rotationAmount);
                         justRotated = true;
                     }
                 }
@@ -143,9 +143,7 @@ public class VR_Player : MonoBehaviour
     void Rotate(int direction, float rotAngle)
     {
         endRot = this.transform.rotation;
-        // The angle is truncated to an int, so smooth turns under 1 degree per frame produce no
-        // rotation; for example 0.3 × 2.5 = 0.75 becomes 0.
-        endRot.eulerAngles += new Vector3(0, direction * (int)rotAngle, 0);
+        endRot.eulerAngles += new Vector3(0, direction * rotAngle, 0);
         this.transform.rotation = endRot;
     }
 

@@ -54,7 +54,7 @@ public class VR_RotatePlayer : MonoBehaviour
         justRotated = true;
 
         endRot = this.transform.rotation;
-        // Unlike VR_Player, the angle is not truncated, so fractional rotAngle values apply fully.
+        // The angle is not truncated, so fractional rotAngle values apply fully.
         endRot.eulerAngles += new Vector3(0, dir * rotAngle, 0);
         this.transform.rotation = endRot;
     }
