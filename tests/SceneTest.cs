@@ -14,6 +14,7 @@ public abstract class SceneTest
     {
         Host.Reset();
         Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "scene-tests", Guid.NewGuid().ToString("N"));
+        Add<AudioManager>("AudioManager");
     }
 
     protected static GameObject Obj(string name, string layer = null, Vector3 position = default)
@@ -28,7 +29,11 @@ public abstract class SceneTest
     /// <summary>An object with a collider, as physics would hand it to a trigger.</summary>
     protected static Collider Body(string layer, Vector3 position = default) => Obj(layer + " body", layer, position).AddComponent<BoxCollider>();
 
-    protected static void Enter(Component trigger, Component other) => trigger.gameObject.SendMessage("OnTriggerEnter", other.GetComponent<Collider>());
+    /// <summary>Physics reports only an enabled collider entering a trigger.</summary>
+    protected static void Enter(Component trigger, Component other)
+    {
+        if (other.GetComponent<Collider>().enabled) trigger.gameObject.SendMessage("OnTriggerEnter", other.GetComponent<Collider>());
+    }
 
     protected static void Exit(Component trigger, Component other) => trigger.gameObject.SendMessage("OnTriggerExit", other.GetComponent<Collider>());
 
