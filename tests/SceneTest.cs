@@ -13,6 +13,7 @@ public abstract class SceneTest
     protected SceneTest()
     {
         Host.Reset();
+        Valve.VR.SteamVR_Actions.PreInitialize();
         Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "scene-tests", Guid.NewGuid().ToString("N"));
         Add<AudioManager>("AudioManager");
     }
