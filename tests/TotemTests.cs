@@ -150,7 +150,7 @@ public class TotemTests : SceneTest
         Assert.True(single.interactableScript == null);
         Near(Vector3.forward, single.transform.forward);
 
-        child.transform.rotation = Quaternion.LookRotation(master.transform.position - child.transform.position);
+        child.transform.rotation = Quaternion.LookRotation(master.transform.position - child.transform.position, Vector3.up);
         Host.Step(20);
         Assert.True(child.facingMasterTotem && receiver.facingMasterTotem && manager.PuzzleCompleted);
         Assert.Same(manager.puzzleCompleteMat, manager.gem.material);

@@ -136,8 +136,5 @@ namespace Valve.VR.InteractionSystem
 
     public class CircularDrive : MonoBehaviour { }
 
-    public class LinearMapping : MonoBehaviour
-    {
-        public float value;
-    }
+    public class LinearMapping : MonoBehaviour { }
 }

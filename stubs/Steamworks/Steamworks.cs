@@ -9,7 +9,6 @@ namespace Steamworks
     public struct CGameID
     {
         public ulong m_GameID;
-        public CGameID(ulong gameID) { m_GameID = gameID; }
     }
 
     public static class SteamUserStats

@@ -188,7 +188,6 @@ namespace UnityEngine
     {
         readonly Vector3[] positions = new Vector3[2];
         public void SetPosition(int index, Vector3 position) => positions[index] = position;
-        public Vector3 GetPosition(int index) => positions[index];
     }
 
     [AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }

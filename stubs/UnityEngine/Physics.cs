@@ -26,7 +26,6 @@ namespace UnityEngine
     public class Collider : Component
     {
         public bool enabled = true;
-        public bool isTrigger;
 
         /// <summary>Distance along the ray to this collider, or infinity.</summary>
         internal virtual float Cast(Vector3 origin, Vector3 direction) => float.PositiveInfinity;
@@ -94,7 +93,7 @@ namespace UnityEngine
 
     public struct ContactPoint
     {
-        public Vector3 point, normal;
+        public Vector3 normal;
     }
 
     public class Collision

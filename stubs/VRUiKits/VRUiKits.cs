@@ -7,14 +7,9 @@ namespace VRUiKits.Utils
 {
     public class OptionsManager : MonoBehaviour
     {
-        public int selectedIndex;
         public event Action<int> OnOptionSelected;
 
-        public void SetOption(int index)
-        {
-            selectedIndex = index;
-            OnOptionSelected?.Invoke(index);
-        }
+        public void SetOption(int index) => OnOptionSelected?.Invoke(index);
     }
 
     public class SliderProgressBar : MonoBehaviour
