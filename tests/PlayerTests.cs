@@ -119,7 +119,7 @@ public class PlayerTests : SceneTest
         body.AddComponent<CharacterController>();
         PlayerController player = body.AddComponent<PlayerController>();
         player.cam = Rig.Child(body, "Camera", new Vector3(0, 0.6f, 0)).AddComponent<Camera>();
-        player.camControls = new FP_CamControls();
+        player.camControls = new FP_CamControls { xSensitivity = 2, minimumX = -80, maximumX = 80 };
         player.moveSpeed = 5;
         player.jumpForce = 5;
         Input.axes["Vertical"] = 1;
@@ -129,10 +129,13 @@ public class PlayerTests : SceneTest
 
         Input.axes.Clear();
         Input.axes["Mouse X"] = 10;
-        Input.axes["Mouse Y"] = 100;
+        Input.axes["Mouse Y"] = 5;
+        Host.Step(3);
+        Assert.Equal(45, body.transform.rotation.eulerAngles.y, 2);
+        Assert.Equal(330, player.cam.transform.localRotation.eulerAngles.x, 2);
+        Input.axes["Mouse Y"] = 50;
         Host.Step();
-        Assert.Equal(15, body.transform.rotation.eulerAngles.y, 2);
-        Assert.Equal(270, player.cam.transform.localRotation.eulerAngles.x, 2);
+        Assert.Equal(280, player.cam.transform.localRotation.eulerAngles.x, 2);
 
         Input.axes.Clear();
         float highest = 0;
