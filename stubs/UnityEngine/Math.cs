@@ -159,9 +159,14 @@ namespace UnityEngine
                 wa = (float)(Math.Sin((1 - t) * theta) / sin);
                 wb = (float)(Math.Sin(t * theta) / sin);
             }
-            var q = new Quaternion(a.x * wa + b.x * wb, a.y * wa + b.y * wb, a.z * wa + b.z * wb, a.w * wa + b.w * wb);
+            return Normalize(new Quaternion(a.x * wa + b.x * wb, a.y * wa + b.y * wb, a.z * wa + b.z * wb, a.w * wa + b.w * wb));
+        }
+
+        /// <summary>The rotation at unit length, as Unity keeps it; a zero one becomes identity.</summary>
+        internal static Quaternion Normalize(Quaternion q)
+        {
             float n = (float)Math.Sqrt(Dot(q, q));
-            return new Quaternion(q.x / n, q.y / n, q.z / n, q.w / n);
+            return n < 1e-6f ? identity : new Quaternion(q.x / n, q.y / n, q.z / n, q.w / n);
         }
 
         public static Quaternion LookRotation(Vector3 forward, Vector3 upwards)

@@ -149,7 +149,7 @@ namespace UnityEngine
 
         public Vector3 localScale = Vector3.one;
         public Vector3 localPosition { get => localPos; set => localPos = value; }
-        public Quaternion localRotation { get => localRot; set => localRot = Normalized(value); }
+        public Quaternion localRotation { get => localRot; set => localRot = Quaternion.Normalize(value); }
         public Transform root => parentTransform == null ? this : parentTransform.root;
 
         /// <summary>Setting the parent keeps the world position and rotation.</summary>
@@ -183,14 +183,7 @@ namespace UnityEngine
         public Quaternion rotation
         {
             get => parentTransform == null ? localRot : parentTransform.rotation * localRot;
-            set => localRot = Normalized(parentTransform == null ? value : Quaternion.Inverse(parentTransform.rotation) * value);
-        }
-
-        /// <summary>A rotation is stored at unit length, as Unity does; a zero one becomes identity.</summary>
-        static Quaternion Normalized(Quaternion q)
-        {
-            float n = (float)Math.Sqrt(Quaternion.Dot(q, q));
-            return n < 1e-6f ? Quaternion.identity : new Quaternion(q.x / n, q.y / n, q.z / n, q.w / n);
+            set => localRot = Quaternion.Normalize(parentTransform == null ? value : Quaternion.Inverse(parentTransform.rotation) * value);
         }
 
         public Vector3 lossyScale => parentTransform == null ? localScale : Vector3.Scale(parentTransform.lossyScale, localScale);
