@@ -76,7 +76,8 @@ public class BoatTests : SceneTest
         Level5Manager level = Rig.Level<Level5Manager>("Level 5", Vector3.zero);
         GameObject boat = Obj("Boat", null, new Vector3(0, 0, -20));
         PortalCamera portal = Add<PortalCamera>("PortalCamera");
-        portal.Set("basePortal", Obj("Base", null, new Vector3(100, 0, 0)).transform).Set("endPortal", Obj("End").transform);
+        Transform end = Obj("End").transform;
+        portal.Set("basePortal", Obj("Base", null, new Vector3(100, 0, 0)).transform).Set("endPortal", end);
         level.Set("boat", boat).Set("beginPos", Obj("Begin", null, new Vector3(0, 0, 5)).transform)
             .Set("transitionTime", 1f).Set("portalCam", portal);
         Host.Step(2);
@@ -92,5 +93,9 @@ public class BoatTests : SceneTest
         Near(new Vector3(0, 1, 5), player.transform.position);
         Near(new Vector3(100, 2.7f, 5), portal.transform.position);
         Near(Vector3.forward, portal.transform.forward);
+        end.rotation = Quaternion.Euler(0, 90, 0);
+        Host.Step();
+        Near(new Vector3(95, 2.7f, 0), portal.transform.position);
+        Near(-Vector3.right, portal.transform.forward);
     }
 }

@@ -56,7 +56,7 @@ public class PlayerTests : SceneTest
     }
 
     [Fact]
-    public void SnapTurningTurnsOneStepUntilTheStickIsBackAtZero()
+    public void SnapTurningTurnsOneStepUntilTheStickIsBackInsideTheDeadZone()
     {
         VR_Player player = Player();
         player.SetRotation(RotationType.Snap);
@@ -65,7 +65,7 @@ public class PlayerTests : SceneTest
         Stick(player.rotateAction, -1);
         Host.Step();
         Assert.Equal(15, player.transform.rotation.eulerAngles.y, 3);
-        Stick(player.rotateAction, 0);
+        Stick(player.rotateAction, 0.01f);
         Host.Step();
         Stick(player.rotateAction, -1);
         Host.Step();
@@ -95,6 +95,11 @@ public class PlayerTests : SceneTest
         rotator.rotatePlayerAction.SetAxis(rotator.inputSource, new Vector2(0.5f, 0));
         Host.Step(3);
         Assert.Equal(22.5f, rotator.transform.rotation.eulerAngles.y, 3);
+        rotator.rotatePlayerAction.SetAxis(rotator.inputSource, new Vector2(0.01f, 0));
+        Host.Step();
+        rotator.rotatePlayerAction.SetAxis(rotator.inputSource, new Vector2(0.5f, 0));
+        Host.Step();
+        Assert.Equal(45, rotator.transform.rotation.eulerAngles.y, 3);
 
         VR_Walk walk = Add<VR_Walk>("Hand");
         walk.player = Obj("Rig");

@@ -168,6 +168,8 @@ public class PuzzleTests : SceneTest
         Dissolver axeDissolver = Dissolving(axe.gameObject);
         Enter(trigger, axe);
         Enter(trigger, axe);
+        Host.Step(2);
+        Enter(trigger, Body("Weapon"));
         Host.Step(20);
         Assert.True(discs[0].rotationReached && !discs[1].rotationReached);
         Assert.Equal(90, discs[0].transform.rotation.eulerAngles.z, 2);

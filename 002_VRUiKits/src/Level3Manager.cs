@@ -47,13 +47,12 @@ public class Level3Manager : AreaManager {
         // speed 0.5 over 10 units gives 5 seconds.
         moveSpeed = speed * Mathf.Abs((newPos - boatsPos).magnitude);
 
-        boat.transform.DOMove(newPos, moveSpeed);
+        boat.transform.DOMove(newPos, moveSpeed).OnComplete(() => { moving = false; CheckIfCanMove(); });
 
         boat.transform.DOLookAt(newPos, lookAheadSpeed, AxisConstraint.Y , null);
 
-        // moving is cleared as soon as the tween starts, not when it ends, so another move can
-        // begin while the boat travels.
-        moving = false;
+        // moving stays set until the boat arrives, which then checks for the next move.
+        moving = true;
 
     }
 

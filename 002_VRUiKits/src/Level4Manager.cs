@@ -14,6 +14,7 @@ public class Level4Manager : AreaManager
     [SerializeField] BoxCollider endCollider;
     [SerializeField] Transform boat;
     [SerializeField] float boatSpeed;
+    bool moving;
 
     public AudioClip gateOpening;
 
@@ -56,7 +57,7 @@ public class Level4Manager : AreaManager
 
     /// <summary>
     /// The boat follows the gates in order and stops at the first closed one. Each position is
-    /// tweened to only once.
+    /// tweened to only once, and only after the boat reached the one before.
     /// </summary>
     void CheckIfCanMove()
     {
@@ -64,13 +65,14 @@ public class Level4Manager : AreaManager
         {
             if (completedGates[i])
             {
-                if (moved[i] == false)
+                if (moved[i] == false && moving == false)
                 {
                     float dist = Vector3.Distance(boat.position, boatPositions[i].position);
                     // The duration grows with distance. For example, 8 units with boatSpeed 0.5
                     // gives 4 seconds.
-                    boat.transform.DOMove(boatPositions[i].position, dist*boatSpeed);
+                    boat.transform.DOMove(boatPositions[i].position, dist*boatSpeed).OnComplete(() => { moving = false; CheckIfCanMove(); });
                     moved[i] = true;
+                    moving = true;
                 }
             } else
             {

@@ -29,14 +29,14 @@ public class PortalCamera : MonoBehaviour {
 
 
         // The camera keeps the same offset from basePortal as the player's view has from
-        // endPortal.
+        // endPortal, turned with the portals.
         offSetFromPortal = pCam.position - endPortal.position;
-        transform.position = basePortal.position + offSetFromPortal;
 
-        // Quaternion.Angle is unsigned (0 to 180 degrees) and is applied as yaw about world up.
-        // For example, portals facing 0 and 90 degrees turn the view 90 degrees.
-        angularDiff = Quaternion.Angle(basePortal.rotation, endPortal.rotation);
+        // The signed yaw from endPortal to basePortal turns both the offset and the view. For
+        // example, an endPortal facing 90 degrees and a basePortal facing 0 turn them by -90.
+        angularDiff = Vector3.SignedAngle(endPortal.forward, basePortal.forward, Vector3.up);
         portalRotDiff = Quaternion.AngleAxis(angularDiff, Vector3.up);
+        transform.position = basePortal.position + portalRotDiff * offSetFromPortal;
         newDir = portalRotDiff * pCam.forward;
 
         transform.rotation = Quaternion.LookRotation(newDir, Vector3.up);

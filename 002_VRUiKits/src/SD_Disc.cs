@@ -52,6 +52,9 @@ public class SD_Disc : MonoBehaviour
 
     public void RotateRing(int direction)
     {
+        // A turn still under way finishes first, so each quarter turn starts on the grid.
+        if (rotating)
+            return;
         rotating = true;
 
         // Each call adds a quarter turn; the sign of direction sets the way it turns.

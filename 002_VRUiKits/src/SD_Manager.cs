@@ -38,6 +38,7 @@ public class SD_Manager : PuzzleManager
 
     public void RotateRing(int dir)
     {
-        discs[currDisc].RotateRing(dir);
+        if (currDisc < discs.Count)
+            discs[currDisc].RotateRing(dir);
     }
 }

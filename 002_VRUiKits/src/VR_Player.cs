@@ -118,9 +118,9 @@ public class VR_Player : MonoBehaviour
                 }
                 else
                 {
-                    // After a snap the stick must return to exactly zero before another snap is
+                    // After a snap the stick must return inside the deadzone before another snap is
                     // allowed.
-                    if (rotateAction.GetAxis(rotateSource).x == 0)
+                    if (Mathf.Abs(rotateAction.GetAxis(rotateSource).x) <= rotateDeadzone)
                     {
                         justRotated = false;
                     }
@@ -166,7 +166,7 @@ public class VR_Player : MonoBehaviour
             case MovementType.Teleport:
                 // Teleport mode only keeps the teleport object active; movement itself happens
                 // through that object.
-                if (!teleportObject.activeSelf)
+                if (teleportObject && !teleportObject.activeSelf)
                 {
                     teleportObject.SetActive(true);
                 }
@@ -179,18 +179,21 @@ public class VR_Player : MonoBehaviour
     void Move()
     {
         Vector3 moveDirection;
+        // The view's forward is flattened and renormalized, so looking up or down keeps full speed.
+        Vector3 forward = viewCam.transform.forward;
+        forward.y = 0;
+        forward.Normalize();
         if(walkInput.y < 0)
         {
             // Backward input moves at half speed and sideways at a quarter of full speed in both
             // cases.
-            moveDirection = viewCam.transform.forward * walkInput.y * 0.5f + viewCam.transform.right * walkInput.x * 0.25f;
+            moveDirection = forward * walkInput.y * 0.5f + viewCam.transform.right * walkInput.x * 0.25f;
         }
         else
         {
-            moveDirection = viewCam.transform.forward * walkInput.y + viewCam.transform.right * walkInput.x * 0.25f;
+            moveDirection = forward * walkInput.y + viewCam.transform.right * walkInput.x * 0.25f;
         }
         
-        // Flattening after scaling means looking up or down shortens horizontal movement.
         moveDirection.y = 0;
 
         transform.position += moveDirection * moveSpeed * Time.deltaTime;

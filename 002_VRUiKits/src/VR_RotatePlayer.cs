@@ -40,9 +40,8 @@ public class VR_RotatePlayer : MonoBehaviour
         }
         else
         {
-            // Another turn needs the stick back at exactly zero, which a noisy stick may never
-            // report.
-            if (rotatePlayerAction.GetAxis(inputSource).x == 0)
+            // Another turn needs the stick back inside the 0.2 threshold.
+            if (Mathf.Abs(rotatePlayerAction.GetAxis(inputSource).x) <= 0.2f)
             {
                 justRotated = false;
             }
