@@ -38,7 +38,7 @@ public class Level5Manager : AreaManager
         }
 
         VR_Player.instance.transform.parent = boat.transform;
-        VR_Player.instance.transform.localPosition = new Vector3(0,1,0);
+        VR_Player.instance.transform.localPosition = Vector3.up;
         VR_Player.instance.transform.localRotation = Quaternion.identity;
         VR_Player.instance.DisableMovement();
         VR_Player.instance.SetUILaser(laserPointer);

@@ -13,7 +13,7 @@ public class TH_Totem : MonoBehaviour
 
     public TH_TotemType type;
 
-    Vector3 startScale = new Vector3(0, 0, 0);
+    Vector3 startScale = Vector3.zero;
 
     public GameObject MasterTotem;
 
@@ -154,7 +154,7 @@ public class TH_Totem : MonoBehaviour
 
         // Grows every beam by beamSpeed each frame until the first beam reaches distToMaster; for
         // example 10 units at 0.1 takes 100 frames.
-        while (eyeBeams[0].transform.localScale.z < (distToMaster))
+        while (eyeBeams[0].transform.localScale.z < distToMaster)
         {
             newScale.z += beamSpeed;
             for (int i = 0; i < eyeBeams.Length; i++)
