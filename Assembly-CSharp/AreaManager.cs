@@ -36,8 +36,8 @@ public class AreaManager : MonoBehaviour
         if (GameSettings.instance)
         {
             VR_Player.instance.moveSpeed = GameSettings.instance.saveData.moveSpeed;
-            VR_Player.instance. SetMovement(GameSettings.instance.saveData.moveType);
-            VR_Player.instance. SetRotation(GameSettings.instance.saveData.rotType);
+            VR_Player.instance.SetMovement(GameSettings.instance.saveData.moveType);
+            VR_Player.instance.SetRotation(GameSettings.instance.saveData.rotType);
             VR_Player.instance.rotationSpeed = GameSettings.instance.saveData.rotateSpeed;
 
             GameSettings.instance.justLoaded = false;

@@ -70,7 +70,7 @@ public class Level4Manager : AreaManager
                     float dist = Vector3.Distance(boat.position, boatPositions[i].position);
                     // The duration grows with distance. For example, 8 units with boatSpeed 0.5
                     // gives 4 seconds.
-                    boat.transform.DOMove(boatPositions[i].position, dist*boatSpeed).OnComplete(() => { moving = false; CheckIfCanMove(); });
+                    boat.DOMove(boatPositions[i].position, dist*boatSpeed).OnComplete(() => { moving = false; CheckIfCanMove(); });
                     moved[i] = true;
                     moving = true;
                 }

@@ -4,7 +4,7 @@ using UnityEngine;
 public class ObjectPool : MonoBehaviour
 {
     [SerializeField]
-    protected int itemCount = new int();
+    protected int itemCount;
     [SerializeField]
     protected List<GameObject> items = new List<GameObject>();
     [SerializeField]

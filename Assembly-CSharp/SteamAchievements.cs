@@ -78,7 +78,7 @@ public class SteamAchievements : MonoBehaviour
         {
             SteamUserStats.ClearAchievement(achieveID);
             SteamUserStats.StoreStats();
-            UnityEngine.Debug.Log("Locked Achievement " + achieveID);
+            Debug.Log("Locked Achievement " + achieveID);
         }
     }
 
