@@ -18,7 +18,7 @@ public class Level3Manager : AreaManager {
     float fracJ;
     float journeyL;
     float startTime;
-    float moveSpeed;
+    float moveTime;
 
     bool[] pathsCompleted;
     bool moving;
@@ -45,9 +45,9 @@ public class Level3Manager : AreaManager {
         newPos = boatPositions[currPos].position;
         // DOMove takes a duration, so this value is a time that grows with distance. For example,
         // speed 0.5 over 10 units gives 5 seconds.
-        moveSpeed = speed * Mathf.Abs((newPos - boatsPos).magnitude);
+        moveTime = speed * Mathf.Abs((newPos - boatsPos).magnitude);
 
-        boat.transform.DOMove(newPos, moveSpeed).OnComplete(() => { moving = false; CheckIfCanMove(); });
+        boat.transform.DOMove(newPos, moveTime).OnComplete(() => { moving = false; CheckIfCanMove(); });
 
         boat.transform.DOLookAt(newPos, lookAheadSpeed, AxisConstraint.Y , null);
 

@@ -15,9 +15,8 @@ public class SmoothCam : MonoBehaviour
 	{
 		if (!eyes) { return; }
 
-		// Target is distance units ahead of the head along its facing; subtracting a negated
-		// vector is the same as adding it.
-		transform.position = Vector3.Lerp(transform.position, eyes.transform.position - (-(eyes.transform.forward).normalized * distance), Mathf.Clamp01 (lerpPosRate * Time.fixedDeltaTime));
+		// Target is distance units ahead of the head along its facing.
+		transform.position = Vector3.Lerp(transform.position, eyes.transform.position + eyes.transform.forward.normalized * distance, Mathf.Clamp01 (lerpPosRate * Time.fixedDeltaTime));
 		transform.rotation = Quaternion.Slerp(transform.rotation, eyes.transform.rotation, Mathf.Clamp01 (lerpRotRate * Time.fixedDeltaTime));
 	}
 }
