@@ -6,10 +6,7 @@ using UnityEngine;
 
 namespace Steamworks
 {
-    public struct CGameID
-    {
-        public ulong m_GameID;
-    }
+    public struct CGameID { }
 
     public static class SteamUserStats
     {

@@ -144,10 +144,7 @@ namespace UnityEngine
         public Camera worldCamera;
     }
 
-    public class AudioClip : Object
-    {
-        public float length;
-    }
+    public class AudioClip : Object { }
 
     public class AudioSource : Behaviour
     {
